@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// メニュー選択画面の処理を記述するファイル
@@ -142,7 +143,25 @@ public class SaveSceneCommon : MonoBehaviour
 	/// </summary>
     public void onBtn1()
     {
-        
+        if (!mesDispFlag)
+        {
+            return; //表示完了していなかったら何もしない
+        }
+        //シーン共通変数
+        MyAppCommon myAppCommon = MyAppCommon.m_instance;
+        myAppCommon.myAudioPlayManager.playMenuSe(1); //ボタンの音を鳴らす
+        if (pageStatus == 0)
+        {
+            //セーブしてタイトルに戻るか確認するテキストに切り替え
+            myAppCommon.eventSaveDataManager.saveData();
+            mesChange(1);
+            pageStatus = 1;
+        }
+        else if (pageStatus == 1)
+        {
+            //タイトル画面に戻る
+            SceneManager.LoadScene("HomeScene");
+        }
     }
 
     /// <summary>
