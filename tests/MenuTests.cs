@@ -14,6 +14,7 @@ public class MenuTests
             Assert.Contains("AD: interstitial shown", play.booted);
             Assert.EndsWith("tap: startBtn helpBtn infoBtn answerBtn", play.Screen);
             Assert.Contains("nothing to tap called loadBtn", play.Do("tap loadBtn"));
+            Assert.Contains("scene AnswerScene: not in this build, loaded empty", play.Do("tap answerBtn"));
         }
     }
 
