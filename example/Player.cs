@@ -59,6 +59,7 @@ public class Player
         }
         Console.WriteLine("> " + line.Trim());
         int count;
+        float dx, dy;
         if (w[0] == "quit")
         {
             return false;
@@ -74,9 +75,9 @@ public class Player
                 pad(padDirs[w[0]]);
             }
         }
-        else if (w[0] == "drag" && w.Length == 3)
+        else if (w[0] == "drag" && w.Length == 3 && float.TryParse(w[1], out dx) && float.TryParse(w[2], out dy))
         {
-            drag(new Vector2(float.Parse(w[1]), float.Parse(w[2])));
+            drag(new Vector2(dx, dy));
         }
         else if (w[0] == "wait")
         {
