@@ -113,7 +113,10 @@ public class StageOneTests
             string there = play.Do(Play.TO_AREA2);
             Assert.Contains("SE: e_se6", there);
             Assert.Contains("stage 1 area 2  hero (1,13) facing right", there);
-            Assert.Contains("stage 1 area 1  hero (6,5) facing left", play.Do("left"));
+            string back = play.Do("left");
+            Assert.Contains("stage 1 area 1  hero (6,5) facing left", back);
+            Assert.Contains("=4#1 floor", back);
+            Assert.Contains("=7#1 floor", back);
         }
     }
 
