@@ -312,10 +312,11 @@ public static class SceneBuilder
         fc.myCanvasOwner = canvas("fp5Canvas", root);
         Action[] handlers = { fc.onBtn1, fc.onBtn2, fc.onBtn3, fc.onBtn4, fc.onBtn5, fc.onBtn6 };
         GameObject[] images = new GameObject[6];
+        Sprite[] sprites = Resources.LoadAll<Sprite>(FIRST_PERSON_ATLAS);
         for (int i = 0; i < images.Length; i++)
         {
             images[i] = button("fp5Btn" + (i + 1), root, handlers[i]);
-            images[i].AddComponent<Image>().sprite = Resources.LoadAll<Sprite>(FIRST_PERSON_ATLAS).First(s => s.name == "p5_" + (i + 1));
+            images[i].AddComponent<Image>().sprite = sprites.First(s => s.name == "p5_" + (i + 1));
         }
         fc.image1 = images[0];
         fc.image2 = images[1];
