@@ -116,7 +116,7 @@ public class Player
         }
     }
 
-    private void tap(string name)
+    public void tap(string name)
     {
         GameObject go = tappables().FirstOrDefault(o => o.name == name);
         if (go == null)

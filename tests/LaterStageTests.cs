@@ -7,9 +7,9 @@ using Xunit;
 public class LaterStageTests
 {
     [Fact]
-    public void Stage2TeachesTheItemBarAndItsNextStageChoiceLeadsToStage12()
+    public void Stage2TeachesTheItemBarAndItsNextStageChoiceLeadsToStage12WhichStaysCleared()
     {
-        using (Play play = new Play("{\"stageFlag1\":2,\"stageFlag2\":1}"))
+        using (Play play = new Play("{\"stageFlag1\":2,\"stageFlag2\":1,\"stageFlag12\":2}"))
         {
             Assert.Contains("tutorial: tutoAction1", play.Do("tap startBtn;tap stage2;tap messageNext;tap messageNext"));
             Assert.Contains("tutorial: tutoAction3", play.Do("down;down;tap checkBtn"));
@@ -20,7 +20,7 @@ public class LaterStageTests
             string saved = File.ReadAllText(play.prefsFile);
             Assert.Contains("stageFlag2\\u0022:2", saved);
             Assert.Contains("stageFlag3\\u0022:0", saved);
-            Assert.Contains("stageFlag12\\u0022:1", saved);
+            Assert.Contains("stageFlag12\\u0022:2", saved);
         }
     }
 

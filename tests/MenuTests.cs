@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -37,8 +38,10 @@ public class MenuTests
         using (Play play = new Play())
         {
             play.Do("tap infoBtn;tap soundBtn");
+            Assert.Equal(0f, MyAppCommon.m_instance.GetComponent<AudioSource>().volume);
             Assert.Contains("SE: menu2 volume 0", play.Do("tap backBtn"));
             play.Do("tap infoBtn;tap soundBtn");
+            Assert.Equal(1f, MyAppCommon.m_instance.GetComponent<AudioSource>().volume);
             string links = play.Do("tap mailBtn;tap reviewBtn;tap blogBtn;tap otherAppBtn1;tap creditBtn1");
             Assert.Contains("URL: mailto:support@gamestudio.example?subject=%E3%81%84%E3%81%A1%E3%81%A2%E3%81%8FAndroid&body=", links);
             Assert.Contains("URL: https://play.google.com/store/apps/developer?id=SampleGameStudio&amp;hl=ja", links);

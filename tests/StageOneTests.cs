@@ -1,4 +1,5 @@
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -19,6 +20,32 @@ public class StageOneTests
             Assert.Contains("text mesText: TIPS画面下のパッドで歩き、調べるボタンで調べよう。  (colour 0,230,255)", play.Do("tap messageNext"));
             Assert.Contains("tutorial: tutoAction1", play.Do("tap messageNext"));
             Assert.DoesNotContain("mesText", play.Screen);
+        }
+    }
+
+    [Fact]
+    public void TextIsTypedALetterEveryTwoFramesAndATapWaitsUntilItIsOut()
+    {
+        using (Play play = new Play())
+        {
+            play.Do("tap startBtn;tap stage1");
+            play.player.tap("messageNext");
+            EngineLoop.step();
+            Assert.Contains("text mesText: ここはどこだろう……森の中の小屋？", play.Screen);
+            EngineLoop.step();
+            Assert.Contains("text mesText: ふ  (colour 204,0,0)", play.Screen);
+            play.player.tap("messageNext");
+            EngineLoop.step();
+            Assert.Contains("text mesText: ふ  (", play.Screen);
+            EngineLoop.step();
+            Assert.Contains("text mesText: ふふ  (", play.Screen);
+            Assert.Contains("text mesText: ふふふ、ここから出られるかな？  (", play.Do("look"));
+            play.Do("tap messageNext;tap messageNext;left;down;tap checkBtn");
+            play.player.tap("saveYesBtn");
+            play.player.tap("saveYesBtn");
+            string typing = play.Do("look");
+            Assert.Contains("scenes: GameScene, SaveScene", typing);
+            Assert.Contains("text saveText: セーブ完了しました。タイトル画面に戻りますか？", typing);
         }
     }
 
@@ -64,6 +91,21 @@ public class StageOneTests
             Assert.Contains("=12#1 exit", open);
             Assert.DoesNotContain("鍵", open);
             Assert.Contains("hero (4,2)", play.Do("right"));
+        }
+    }
+
+    [Fact]
+    public void ADoorThatAsksOnlyToOwnTheItemOpensWithNothingSelected()
+    {
+        using (Play play = new Play())
+        {
+            MyAppCommon.m_instance.mainEventDataManager.getDataId(1, 4, 0).id2_no = 1;
+            play.Do(Play.STAGE1 + ";left;up;left;tap checkBtn;right;up;up;right");
+            Assert.Contains("selected: -", play.Do("right"));
+            Assert.Contains("check button: shown", play.Screen);
+            string open = play.Do("tap checkBtn");
+            Assert.Contains("=4#1 floor", open);
+            Assert.DoesNotContain("鍵", open);
         }
     }
 
@@ -121,22 +163,25 @@ public class StageOneTests
     }
 
     [Fact]
-    public void FirstPersonViewsFiveToSevenChangeTheMapWhenSolvedAndEightAndNineClose()
+    public void FirstPersonViewsFiveToSevenSolveOnlyOnTheirPatternAndEightAndNineClose()
     {
         using (Play play = new Play())
         {
             play.Do(Play.TO_AREA2 + ";up;up;up;up;left;up;tap checkBtn");
             Assert.Contains("picture fp5Btn1: p5_1", play.Do("tap fp5Btn1;tap fp5Btn1"));
-            Assert.Contains("=16#1 examine", play.Do("tap fp5Btn1;tap fp5Btn3;tap fp5Btn5"));
+            Assert.Contains("=16#0 view", play.Do("tap fp5Btn2;tap fp5Btn1;tap fp5Btn3;tap fp5Btn5"));
+            Assert.Contains("=16#1 examine", play.Do("tap fp5Btn2"));
             play.Do("right;right;up;tap checkBtn;tap fp6CloseBtn");
             Assert.Contains("=17#0 view", play.Screen);
-            Assert.Contains("=17#1 examine", play.Do("up;tap checkBtn;tap fp6Btn;tap fp6Btn;tap fp6Btn"));
+            Assert.Contains("=17#0 view", play.Do("up;tap checkBtn;tap fp6Btn;tap fp6Btn"));
+            Assert.Contains("=17#1 examine", play.Do("tap fp6Btn"));
             string seven = play.Do("right;right;up;tap checkBtn;tap fp7Btn;tap fp7Btn;tap fp7Btn");
             Assert.Contains("BGM start: phone_vib", seven);
             Assert.Contains("=18#1 examine", seven);
             Assert.Contains("=22#1 examine", seven);
             Assert.Contains("scenes: GameScene, FirstPersonScene8", play.Do("right;right;up;tap checkBtn"));
             Assert.Contains("picture fp9Back: person9_parts2", play.Do("tap fp8CloseBtn;right;tap checkBtn;tap fp9Btn"));
+            Assert.Contains("picture fp9Back: person9_parts1", play.Do("tap fp9Btn"));
             Assert.Contains("check button: shown", play.Do("tap fp9CloseBtn;right"));
         }
     }
