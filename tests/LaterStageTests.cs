@@ -44,9 +44,9 @@ public class LaterStageTests
     {
         using (Play play = new Play())
         {
-            string watch = play.Do(Play.STAGE1 + ";left;up;left;tap checkBtn;load ItemWatchScene;right");
-            Assert.Contains("scenes: GameScene, ItemWatchScene", watch);
-            Assert.Contains("hero (1,4) facing left", watch);
+            play.Do(Play.STAGE1 + ";left;up;left;tap checkBtn;load ItemWatchScene;right");
+            Assert.Contains("scenes: GameScene, ItemWatchScene", play.Screen);
+            Assert.Contains("hero (1,4) facing left", play.Screen);
             Assert.Contains("selected: 鍵", play.Do("tap itemSprite;tap item1"));
             Assert.Contains("hero (2,4) facing right", play.Do("tap itemWatchCloseBtn;right"));
         }

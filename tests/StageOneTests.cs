@@ -54,8 +54,10 @@ public class StageOneTests
     {
         using (Play play = new Play())
         {
-            Assert.Contains("hero (3,5) facing right", play.Do(Play.STAGE1 + ";right;right"));
-            Assert.Contains("hero (3,6) facing down", play.Do("down;down"));
+            play.Do(Play.STAGE1 + ";right;right");
+            Assert.Contains("hero (3,5) facing right", play.Screen);
+            play.Do("down;down");
+            Assert.Contains("hero (3,6) facing down", play.Screen);
             Assert.Contains("hero (3,5) facing up", play.Do("drag 0 90"));
             Assert.Contains("hero (2,5) facing left", play.Do("drag -80 10"));
         }
@@ -70,7 +72,8 @@ public class StageOneTests
             Assert.Contains("BGM stop: mybgm1\nSE: e_se1 volume 1\nSE: menu3", nut);
             Assert.Contains("items: item1[木の実]", nut);
             Assert.DoesNotContain("tutorial:", play.Screen);
-            Assert.Contains("check button: shown", play.Do("up;up;right;up"));
+            play.Do("up;up;right;up");
+            Assert.Contains("check button: shown", play.Screen);
             Assert.Contains("text mesText: もう何も落ちてこないようだ。", play.Do("tap checkBtn"));
             play.Do("tap messageNext");
             Assert.Contains("=2#2 examine", play.Screen);
@@ -84,7 +87,8 @@ public class StageOneTests
         {
             play.Do(Play.STAGE1 + ";left;up;left;tap checkBtn;right;up;up;right");
             Assert.Contains("hero (3,2) facing right  check button: -", play.Do("right"));
-            Assert.Contains("check button: shown", play.Do("tap item1;right"));
+            play.Do("tap item1;right");
+            Assert.Contains("check button: shown", play.Screen);
             string open = play.Do("tap checkBtn");
             Assert.Contains("SE: e_se5", open);
             Assert.Contains("=4#1 floor", open);
@@ -123,7 +127,7 @@ public class StageOneTests
             string without = play.Do("right;down;down;left;tap checkBtn");
             Assert.Contains("SE: e_se3", without);
             Assert.Contains("=11#1 blocked", without);
-            Assert.Contains("=7#0 give", without);
+            Assert.Contains("=7#0 give", play.Screen);
             Assert.Contains("=7#1 floor", play.Do("tap item5;left;tap checkBtn"));
         }
     }
@@ -169,13 +173,17 @@ public class StageOneTests
         {
             play.Do(Play.TO_AREA2 + ";up;up;up;up;left;up;tap checkBtn");
             Assert.Contains("picture fp5Btn1: p5_1", play.Do("tap fp5Btn1;tap fp5Btn1"));
-            Assert.Contains("=16#0 view", play.Do("tap fp5Btn2;tap fp5Btn1;tap fp5Btn3;tap fp5Btn5"));
+            play.Do("tap fp5Btn2;tap fp5Btn1;tap fp5Btn3;tap fp5Btn5");
+            Assert.Contains("=16#0 view", play.Screen);
             Assert.Contains("=16#1 examine", play.Do("tap fp5Btn2"));
             play.Do("right;right;up;tap checkBtn;tap fp6CloseBtn");
             Assert.Contains("=17#0 view", play.Screen);
-            Assert.Contains("=17#0 view", play.Do("up;tap checkBtn;tap fp6Btn;tap fp6Btn"));
+            play.Do("up;tap checkBtn;tap fp6Btn;tap fp6Btn");
+            Assert.Contains("=17#0 view", play.Screen);
             Assert.Contains("=17#1 examine", play.Do("tap fp6Btn"));
-            string seven = play.Do("right;right;up;tap checkBtn;tap fp7Btn;tap fp7Btn;tap fp7Btn");
+            play.Do("right;right;up;tap checkBtn;tap fp7Btn;tap fp7Btn");
+            Assert.Contains("=18#0 view", play.Screen);
+            string seven = play.Do("tap fp7Btn");
             Assert.Contains("BGM start: phone_vib", seven);
             Assert.Contains("=18#1 examine", seven);
             Assert.Contains("=22#1 examine", seven);
