@@ -20,6 +20,10 @@ public class Play : IDisposable
     /// </summary>
     public const string STAGE1 = "tap startBtn;tap stage1;tap messageNext;tap messageNext;tap messageNext";
     /// <summary>
+    /// 1面：宝箱で鍵を取って、扉の手前まで
+    /// </summary>
+    public const string TO_DOOR = STAGE1 + ";left;up;left;tap checkBtn;right;up;up;right";
+    /// <summary>
     /// 1面：宝箱と木でアイテム６個、鍵で扉、リスに木の実、番人にパン、出口からエリア２へ
     /// </summary>
     public const string TO_AREA2 = STAGE1 + ";up;left;up;tap checkBtn;left;tap checkBtn;up;up;right;right;tap item2;right;tap checkBtn"

@@ -85,7 +85,7 @@ public class StageOneTests
     {
         using (Play play = new Play())
         {
-            play.Do(Play.STAGE1 + ";left;up;left;tap checkBtn;right;up;up;right");
+            play.Do(Play.TO_DOOR);
             Assert.Contains("hero (3,2) facing right  check button: -", play.Do("right"));
             play.Do("tap item1;right");
             Assert.Contains("check button: shown", play.Screen);
@@ -104,7 +104,7 @@ public class StageOneTests
         using (Play play = new Play())
         {
             MyAppCommon.m_instance.mainEventDataManager.getDataId(1, 4, 0).id2_no = 1;
-            play.Do(Play.STAGE1 + ";left;up;left;tap checkBtn;right;up;up;right");
+            play.Do(Play.TO_DOOR);
             Assert.Contains("selected: -", play.Do("right"));
             Assert.Contains("check button: shown", play.Screen);
             string open = play.Do("tap checkBtn");
