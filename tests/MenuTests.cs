@@ -44,7 +44,7 @@ public class MenuTests
             Assert.Equal(1f, MyAppCommon.m_instance.GetComponent<AudioSource>().volume);
             string links = play.Do("tap mailBtn;tap reviewBtn;tap blogBtn;tap otherAppBtn1;tap creditBtn1");
             Assert.Contains("URL: mailto:support@gamestudio.example?subject=%E3%81%84%E3%81%A1%E3%81%A2%E3%81%8FAndroid&body=", links);
-            Assert.Contains("URL: https://play.google.com/store/apps/developer?id=SampleGameStudio&amp;hl=ja", links);
+            Assert.Contains("URL: https://play.google.com/store/apps/developer?id=SampleGameStudio&hl=ja", links);
             Assert.Contains("URL: http://blog.gamestudio.example/blog-entry-75.html", links);
             Assert.Contains("URL: https://play.google.com/store/apps/details?id=com.gamestudio.escapehorrorroom1", links);
             Assert.Contains("URL: http://www.material-site-one.example/sozai1.htm", links);

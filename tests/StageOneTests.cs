@@ -216,6 +216,21 @@ public class StageOneTests
             Assert.Contains("items: < item1[ボタン]  selected: -", play.Do("tap r_arrow"));
             Assert.Contains("item2[*鍵] item3[メモ] item4[石] item5[紐] >  selected: 鍵", play.Do("tap l_arrow;tap item2"));
             Assert.Contains("item2[鍵] item3[メモ] item4[石] item5[紐] >  selected: -", play.Do("tap item2"));
+            MyAppCommon.m_instance.mainEventDataManager.getDataId(1, 4, 0).id2_no = 1;
+            play.Do("tap r_arrow;up;up;right;right;right;tap checkBtn");
+            Assert.Contains("items: item1[木の実] item2[メモ] item3[石] item4[紐] item5[ボタン]  selected: -", play.Screen);
+        }
+        using (Play play = new Play())
+        {
+            //出荷データでは６個持ったままクリアできないので、木の最後の行でクリアにする
+            MainEventData tree = MyAppCommon.m_instance.mainEventDataManager.getDataId(1, 2, 5);
+            tree.clearEventFlag = true;
+            tree.nextAppearStageNo = 2;
+            play.Do(Play.STAGE1 + ";up;left;up;tap checkBtn;left;tap checkBtn;tap r_arrow;up;up;right;up;tap checkBtn;tap messageNext");
+            Assert.Contains("stage 2 area 1", play.Screen);
+            Assert.Contains("items:   selected: -", play.Screen);
+            play.Do("tap messageNext;tap messageNext;down;down;tap checkBtn");
+            Assert.Contains("items: item1[小さな鍵]  selected: -", play.Screen);
         }
     }
 

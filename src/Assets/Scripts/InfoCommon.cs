@@ -29,7 +29,7 @@ public class InfoCommon : MonoBehaviour {
 	}
 	
 	public void onInfoBtn2(){
-		Application.OpenURL("https://play.google.com/store/apps/developer?id=SampleGameStudio&amp;hl=ja");
+		Application.OpenURL("https://play.google.com/store/apps/developer?id=SampleGameStudio&hl=ja");
 	}
 	
 	public void onInfoBtn3(){

@@ -156,6 +156,10 @@ public class ItemNewBar : MonoBehaviour
     {
         //矢印キーの表示を調整する
         maxPageNo = (getItemList.Count - 1) / 5 + 1;
+        if (nowPageNo > maxPageNo)
+        {
+            nowPageNo = maxPageNo; //最後のページが空になったときは、最大ページに戻す
+        }
         if (nowPageNo > 1)
         {
             l_arrow.SetActive(true);
@@ -362,7 +366,10 @@ public class ItemNewBar : MonoBehaviour
     public void stageInit()
     {
         watchItemData = null; //アイテム取得列に選択用のアイテムが入ってないので初期化
+        nowPageNo = 1; //１ページ目から
         itemWaku.SetActive(false); //アイテム枠を非表示にする
+        l_arrow.SetActive(false); //左右矢印を非表示にする
+        r_arrow.SetActive(false);
 
         List<GameObject> itemObjList = new List<GameObject>
         {

@@ -1749,6 +1749,7 @@ public class GameCommon : MonoBehaviour
             else if(med.id2_no == 2)
             {
                 setMoveHero(dir);
+                setFlag = true;
             }
             else
             {
