@@ -192,7 +192,7 @@ public class ItemNewBar : MonoBehaviour
 
         //読み込んだスプライトを格納する変数
         //アイテム画像
-        Sprite[] itemSprite = (Sprite[])Resources.LoadAll<Sprite>("Sprite/ItemSpriteAtlas");
+        Sprite[] itemSprite = Resources.LoadAll<Sprite>("Sprite/ItemSpriteAtlas");
 
         int btnRoopCnt = 0;
         int maxForCnt = getItemList.Count - (nowPageNo - 1) * 5;

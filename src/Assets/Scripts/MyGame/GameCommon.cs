@@ -372,7 +372,7 @@ public class GameCommon : MonoBehaviour
         }
         else if (nowMapNo == 1 && event_data.event_no == 2 && event_data.event_count == 3)
         {
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             SpriteRenderer srend = gobj.GetComponent<SpriteRenderer>();
             SpriteRenderer hss = heroSprite.GetComponent<SpriteRenderer>();
             srend.sortingOrder = hss.sortingOrder;
@@ -384,7 +384,7 @@ public class GameCommon : MonoBehaviour
         }
         else if (nowMapNo == 1 && event_data.event_no == 2 && event_data.event_count == 5)
         {
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             gobj.transform.position = heroSprite.transform.position;
             Animator anime = gobj.GetComponent<Animator>();
             anime.Play("wait1");
@@ -395,7 +395,7 @@ public class GameCommon : MonoBehaviour
             myAudioPlayManager.playSe(3);
             HeroSpriteScript heroController = heroSprite.GetComponent<HeroSpriteScript>();
             heroController.changeCharaDir(0);
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             SpriteRenderer srend = gobj.GetComponent<SpriteRenderer>();
             SpriteRenderer hss = heroSprite.GetComponent<SpriteRenderer>();
             srend.sortingOrder = hss.sortingOrder;
@@ -409,7 +409,7 @@ public class GameCommon : MonoBehaviour
         {
             myAppCommon.myAudioPlayManager.stopBackMusic();
             myAudioPlayManager.playSe(4);
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             SpriteRenderer srend = gobj.GetComponent<SpriteRenderer>();
             SpriteRenderer hss = heroSprite.GetComponent<SpriteRenderer>();
             srend.sortingOrder = hss.sortingOrder;
@@ -423,7 +423,7 @@ public class GameCommon : MonoBehaviour
         {
             myAppCommon.myAudioPlayManager.stopBackMusic();
             myAudioPlayManager.playSe(1);
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             SpriteRenderer srend = gobj.GetComponent<SpriteRenderer>();
             SpriteRenderer hss = heroSprite.GetComponent<SpriteRenderer>();
             srend.sortingOrder = hss.sortingOrder;
@@ -461,7 +461,7 @@ public class GameCommon : MonoBehaviour
         {
             myAppCommon.myAudioPlayManager.stopBackMusic();
             myAudioPlayManager.playSe(6);
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             SpriteRenderer srend = gobj.GetComponent<SpriteRenderer>();
             SpriteRenderer hss = heroSprite.GetComponent<SpriteRenderer>();
             srend.sortingOrder = hss.sortingOrder;
@@ -475,7 +475,7 @@ public class GameCommon : MonoBehaviour
         {
             myAppCommon.myAudioPlayManager.stopBackMusic();
             myAudioPlayManager.playSe(8);
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             SpriteRenderer srend = gobj.GetComponent<SpriteRenderer>();
             SpriteRenderer hss = heroSprite.GetComponent<SpriteRenderer>();
             srend.sortingOrder = hss.sortingOrder;
@@ -488,7 +488,7 @@ public class GameCommon : MonoBehaviour
         else if (nowMapNo == 7 && event_data.event_no == 2 && event_data.event_count == 0)
         {
             myAudioPlayManager.playSe(9);
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             SpriteRenderer srend = gobj.GetComponent<SpriteRenderer>();
             SpriteRenderer hss = heroSprite.GetComponent<SpriteRenderer>();
             srend.sortingOrder = hss.sortingOrder;
@@ -502,7 +502,7 @@ public class GameCommon : MonoBehaviour
         {
             myAppCommon.myAudioPlayManager.stopBackMusic();
             myAudioPlayManager.playSe(10);
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             SpriteRenderer srend = gobj.GetComponent<SpriteRenderer>();
             SpriteRenderer hss = heroSprite.GetComponent<SpriteRenderer>();
             srend.sortingOrder = hss.sortingOrder;
@@ -530,7 +530,7 @@ public class GameCommon : MonoBehaviour
             myAppCommon.myAudioPlayManager.playBackMusic(3);
             HeroSpriteScript heroController = heroSprite.GetComponent<HeroSpriteScript>();
             heroController.changeCharaDir(0);
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             SpriteRenderer srend = gobj.GetComponent<SpriteRenderer>();
             SpriteRenderer hss = heroSprite.GetComponent<SpriteRenderer>();
             srend.sortingOrder = hss.sortingOrder;
@@ -552,7 +552,7 @@ public class GameCommon : MonoBehaviour
             myAudioPlayManager.playSe(11);
             HeroSpriteScript heroController = heroSprite.GetComponent<HeroSpriteScript>();
             heroController.changeCharaDir(3);
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             gobj.transform.position = heroSprite.transform.position;
             Animator anime = gobj.GetComponent<Animator>();
             anime.Play("wait6");
@@ -560,7 +560,7 @@ public class GameCommon : MonoBehaviour
         else if (nowMapNo == 9 && event_data.event_no == 110 && event_data.event_count == 1)
         {
             myAudioPlayManager.playSe(11);
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             gobj.transform.position = heroSprite.transform.position;
             Animator anime = gobj.GetComponent<Animator>();
             anime.Play("wait2");
@@ -571,7 +571,7 @@ public class GameCommon : MonoBehaviour
             myAudioPlayManager.playSe(12);
             HeroSpriteScript heroController = heroSprite.GetComponent<HeroSpriteScript>();
             heroController.changeCharaDir(0);
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             SpriteRenderer srend = gobj.GetComponent<SpriteRenderer>();
             SpriteRenderer hss = heroSprite.GetComponent<SpriteRenderer>();
             srend.sortingOrder = hss.sortingOrder;
@@ -613,7 +613,7 @@ public class GameCommon : MonoBehaviour
         {
             myAppCommon.myAudioPlayManager.stopBackMusic();
             myAudioPlayManager.playSe(14);
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             SpriteRenderer srend = gobj.GetComponent<SpriteRenderer>();
             SpriteRenderer hss = heroSprite.GetComponent<SpriteRenderer>();
             srend.sortingOrder = hss.sortingOrder;
@@ -629,7 +629,7 @@ public class GameCommon : MonoBehaviour
             myAudioPlayManager.playSe(15);
             HeroSpriteScript heroController = heroSprite.GetComponent<HeroSpriteScript>();
             heroController.changeCharaDir(0);
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             SpriteRenderer srend = gobj.GetComponent<SpriteRenderer>();
             SpriteRenderer hss = heroSprite.GetComponent<SpriteRenderer>();
             srend.sortingOrder = hss.sortingOrder;
@@ -642,7 +642,7 @@ public class GameCommon : MonoBehaviour
         else if (nowMapNo == 13 && event_data.event_no == 1 && event_data.event_count == 0)
         {
             myAudioPlayManager.playSe(16);
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             gobj.transform.position = heroSprite.transform.position;
             Animator anime = gobj.GetComponent<Animator>();
             anime.Play("wait2");
@@ -657,14 +657,14 @@ public class GameCommon : MonoBehaviour
         {
             myAudioPlayManager.playBackMusic(5);
             particleEff.SetActive(true);
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             gobj.transform.position = heroSprite.transform.position;
             Animator anime = gobj.GetComponent<Animator>();
             anime.Play("wait1");
         }
         else if (nowMapNo == 14 && event_data.event_no == 109 && event_data.event_count == 1)
         {
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             gobj.transform.position = heroSprite.transform.position;
             Animator anime = gobj.GetComponent<Animator>();
             anime.Play("wait1");
@@ -674,7 +674,7 @@ public class GameCommon : MonoBehaviour
             myAudioPlayManager.stopBackMusic();
             HeroSpriteScript heroController = heroSprite.GetComponent<HeroSpriteScript>();
             heroController.changeCharaDir(3);
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             SpriteRenderer srend = gobj.GetComponent<SpriteRenderer>();
             SpriteRenderer hss = heroSprite.GetComponent<SpriteRenderer>();
             srend.sortingOrder = hss.sortingOrder;
@@ -688,7 +688,7 @@ public class GameCommon : MonoBehaviour
         {
             Animator camAnime = Camera.main.GetComponent<Animator>();
             camAnime.Play("CameraEventAct1");
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             gobj.transform.position = heroSprite.transform.position;
             Animator anime = gobj.GetComponent<Animator>();
             anime.Play("wait6");
@@ -701,7 +701,7 @@ public class GameCommon : MonoBehaviour
         }
         else if (nowMapNo == 15 && event_data.event_no == 3 && event_data.event_count == 2)
         {
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             SpriteRenderer srend = gobj.GetComponent<SpriteRenderer>();
             SpriteRenderer hss = heroSprite.GetComponent<SpriteRenderer>();
             srend.sortingOrder = hss.sortingOrder;
@@ -714,7 +714,7 @@ public class GameCommon : MonoBehaviour
         else if (nowMapNo == 16 && event_data.event_no == 1 && event_data.event_count == 1)
         {
             myAudioPlayManager.playSe(18);
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             gobj.transform.position = heroSprite.transform.position;
             Animator anime = gobj.GetComponent<Animator>();
             anime.Play("wait1");
@@ -722,7 +722,7 @@ public class GameCommon : MonoBehaviour
         else if ((nowMapNo == 16 && event_data.event_no == 2 && event_data.event_count == 1) || (nowMapNo == 16 && event_data.event_no == 3 && event_data.event_count == 1) || (nowMapNo == 16 && event_data.event_no == 3 && event_data.event_count == 4))
         {
             myAudioPlayManager.playSe(18);
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             SpriteRenderer srend = gobj.GetComponent<SpriteRenderer>();
             SpriteRenderer hss = heroSprite.GetComponent<SpriteRenderer>();
             srend.sortingOrder = hss.sortingOrder;
@@ -757,7 +757,7 @@ public class GameCommon : MonoBehaviour
         }
         else if (nowMapNo == 16 && event_data.event_no == 109 && event_data.event_count == 0)
         {
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             gobj.transform.position = heroSprite.transform.position;
             Animator anime = gobj.GetComponent<Animator>();
             anime.Play("wait1");
@@ -772,7 +772,7 @@ public class GameCommon : MonoBehaviour
         {
             myAppCommon.myAudioPlayManager.stopBackMusic();
             myAudioPlayManager.playSe(10);
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             SpriteRenderer srend = gobj.GetComponent<SpriteRenderer>();
             SpriteRenderer hss = heroSprite.GetComponent<SpriteRenderer>();
             srend.sortingOrder = hss.sortingOrder;
@@ -787,7 +787,7 @@ public class GameCommon : MonoBehaviour
             myAppCommon.myAudioPlayManager.stopBackMusic();
             myAudioPlayManager.playSe(19);
             changeMaterialForLight(2);
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             SpriteRenderer srend = gobj.GetComponent<SpriteRenderer>();
             SpriteRenderer hss = heroSprite.GetComponent<SpriteRenderer>();
             srend.sortingOrder = hss.sortingOrder;
@@ -812,14 +812,14 @@ public class GameCommon : MonoBehaviour
         {
             HeroSpriteScript heroController = heroSprite.GetComponent<HeroSpriteScript>();
             heroController.changeCharaDir(3);
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             gobj.transform.position = heroSprite.transform.position;
             Animator anime = gobj.GetComponent<Animator>();
             anime.Play("wait1");
         }
         else if (nowMapNo == 17 && event_data.event_no == 6 && event_data.event_count == 1)
         {
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             SpriteRenderer srend = gobj.GetComponent<SpriteRenderer>();
             SpriteRenderer hss = heroSprite.GetComponent<SpriteRenderer>();
             srend.sortingOrder = hss.sortingOrder;
@@ -835,7 +835,7 @@ public class GameCommon : MonoBehaviour
             HeroSpriteScript heroController = heroSprite.GetComponent<HeroSpriteScript>();
             heroController.pointLight.SetActive(false);
             changeMaterialForLight(1);
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             SpriteRenderer srend = gobj.GetComponent<SpriteRenderer>();
             SpriteRenderer hss = heroSprite.GetComponent<SpriteRenderer>();
             srend.sortingOrder = hss.sortingOrder;
@@ -853,7 +853,7 @@ public class GameCommon : MonoBehaviour
         else if (nowMapNo == 17 && event_data.event_no == 6 && event_data.event_count == 4)
         {
             myAppCommon.myAudioPlayManager.playBackMusic(6);
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             gobj.transform.position = heroSprite.transform.position;
             Animator anime = gobj.GetComponent<Animator>();
             anime.Play("wait2");
@@ -896,7 +896,7 @@ public class GameCommon : MonoBehaviour
         {
             myAppCommon.myAudioPlayManager.stopBackMusic();
             myAudioPlayManager.playSe(5);
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             SpriteRenderer srend = gobj.GetComponent<SpriteRenderer>();
             SpriteRenderer hss = heroSprite.GetComponent<SpriteRenderer>();
             srend.sortingOrder = hss.sortingOrder;
@@ -917,7 +917,7 @@ public class GameCommon : MonoBehaviour
         }
         else if (nowMapNo == 18 && event_data.event_no == 5 && event_data.event_count == 2)
         {
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             SpriteRenderer srend = gobj.GetComponent<SpriteRenderer>();
             SpriteRenderer hss = heroSprite.GetComponent<SpriteRenderer>();
             srend.sortingOrder = hss.sortingOrder;
@@ -964,7 +964,7 @@ public class GameCommon : MonoBehaviour
         }
         else if (nowMapNo == 19 && event_data.event_no == 109 && event_data.event_count == 1)
         {
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             gobj.transform.position = heroSprite.transform.position;
             Animator anime = gobj.GetComponent<Animator>();
             anime.Play("wait1");
@@ -974,7 +974,7 @@ public class GameCommon : MonoBehaviour
             myAppCommon.myAudioPlayManager.stopBackMusic();
             HeroSpriteScript heroController = heroSprite.GetComponent<HeroSpriteScript>();
             heroController.changeCharaDir(3);
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             SpriteRenderer srend = gobj.GetComponent<SpriteRenderer>();
             SpriteRenderer hss = heroSprite.GetComponent<SpriteRenderer>();
             srend.sortingOrder = hss.sortingOrder;
@@ -1028,7 +1028,7 @@ public class GameCommon : MonoBehaviour
         }
         else if (nowMapNo == 20 && event_data.event_no == 1 && event_data.event_count == 2)
         {
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             gobj.transform.position = heroSprite.transform.position;
             Animator anime = gobj.GetComponent<Animator>();
             anime.Play("wait15");
@@ -1038,7 +1038,7 @@ public class GameCommon : MonoBehaviour
             myAudioPlayManager.playSe(1);
             HeroSpriteScript heroController = heroSprite.GetComponent<HeroSpriteScript>();
             heroController.changeCharaDir(0);
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             SpriteRenderer srend = gobj.GetComponent<SpriteRenderer>();
             SpriteRenderer hss = heroSprite.GetComponent<SpriteRenderer>();
             srend.sortingOrder = hss.sortingOrder;
@@ -1051,7 +1051,7 @@ public class GameCommon : MonoBehaviour
         else if (nowMapNo == 20 && event_data.event_no == 2 && event_data.event_count == 2)
         {
             myAudioPlayManager.playBackMusic(8);
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             SpriteRenderer srend = gobj.GetComponent<SpriteRenderer>();
             SpriteRenderer hss = heroSprite.GetComponent<SpriteRenderer>();
             srend.sortingOrder = hss.sortingOrder;
@@ -1064,7 +1064,7 @@ public class GameCommon : MonoBehaviour
         else if (nowMapNo == 20 && event_data.event_no == 3 && event_data.event_count == 1)
         {
             myAudioPlayManager.playSe(17);
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             SpriteRenderer srend = gobj.GetComponent<SpriteRenderer>();
             SpriteRenderer hss = heroSprite.GetComponent<SpriteRenderer>();
             srend.sortingOrder = hss.sortingOrder;
@@ -1080,7 +1080,7 @@ public class GameCommon : MonoBehaviour
         }
         else if (nowMapNo == 20 && event_data.event_no == 6 && event_data.event_count == 0)
         {
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             gobj.transform.position = heroSprite.transform.position;
             Animator anime = gobj.GetComponent<Animator>();
             anime.Play("wait2");
@@ -1089,7 +1089,7 @@ public class GameCommon : MonoBehaviour
         else if (nowMapNo == 20 && event_data.event_no == 7 && event_data.event_count == 1)
         {
             myAudioPlayManager.playSe(10);
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             gobj.transform.position = heroSprite.transform.position;
             Animator anime = gobj.GetComponent<Animator>();
             anime.Play("wait05");
@@ -1098,7 +1098,7 @@ public class GameCommon : MonoBehaviour
         {
             HeroSpriteScript heroController = heroSprite.GetComponent<HeroSpriteScript>();
             heroController.changeCharaDir(3);
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             SpriteRenderer srend = gobj.GetComponent<SpriteRenderer>();
             SpriteRenderer hss = heroSprite.GetComponent<SpriteRenderer>();
             srend.sortingOrder = hss.sortingOrder;
@@ -1127,7 +1127,7 @@ public class GameCommon : MonoBehaviour
         }
         else if (nowMapNo == 20 && event_data.event_no == 7 && event_data.event_count == 7)
         {
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             gobj.transform.position = heroSprite.transform.position;
             Animator anime = gobj.GetComponent<Animator>();
             anime.Play("wait05");
@@ -1135,7 +1135,7 @@ public class GameCommon : MonoBehaviour
         }
         else if (nowMapNo == 21 && event_data.event_no == 1 && event_data.event_count == 2)
         {
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             gobj.transform.position = heroSprite.transform.position;
             Animator anime = gobj.GetComponent<Animator>();
             anime.Play("wait15");
@@ -1145,7 +1145,7 @@ public class GameCommon : MonoBehaviour
             myAudioPlayManager.playSe(1);
             HeroSpriteScript heroController = heroSprite.GetComponent<HeroSpriteScript>();
             heroController.changeCharaDir(0);
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             SpriteRenderer srend = gobj.GetComponent<SpriteRenderer>();
             SpriteRenderer hss = heroSprite.GetComponent<SpriteRenderer>();
             srend.sortingOrder = hss.sortingOrder;
@@ -1158,14 +1158,14 @@ public class GameCommon : MonoBehaviour
         else if ((nowMapNo == 20 && event_data.event_no == 9 && event_data.event_count == 0) || (nowMapNo == 20 && event_data.event_no == 9 && event_data.event_count == 4))
         {
             myAudioPlayManager.playSe(10);
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             gobj.transform.position = heroSprite.transform.position;
             Animator anime = gobj.GetComponent<Animator>();
             anime.Play("wait05");
         }
         else if ((nowMapNo == 20 && event_data.event_no == 9 && event_data.event_count == 1) || (nowMapNo == 20 && event_data.event_no == 9 && event_data.event_count == 5))
         {
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             gobj.transform.position = heroSprite.transform.position;
             Animator anime = gobj.GetComponent<Animator>();
             anime.Play("wait05");
@@ -1185,7 +1185,7 @@ public class GameCommon : MonoBehaviour
         else if(nowMapNo == 20 && event_data.event_no == 14 && event_data.event_count == 0)
         {
             myAudioPlayManager.playSe(10);
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             gobj.transform.position = heroSprite.transform.position;
             Animator anime = gobj.GetComponent<Animator>();
             anime.Play("wait05");
@@ -1200,7 +1200,7 @@ public class GameCommon : MonoBehaviour
         {
             HeroSpriteScript heroController = heroSprite.GetComponent<HeroSpriteScript>();
             heroController.changeCharaDir(2);
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             SpriteRenderer srend = gobj.GetComponent<SpriteRenderer>();
             SpriteRenderer hss = heroSprite.GetComponent<SpriteRenderer>();
             srend.sortingOrder = hss.sortingOrder;
@@ -1213,14 +1213,14 @@ public class GameCommon : MonoBehaviour
         else if (nowMapNo == 20 && event_data.event_no == 17 && event_data.event_count == 2)
         {
             myAudioPlayManager.playSe(21);
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             gobj.transform.position = heroSprite.transform.position;
             Animator anime = gobj.GetComponent<Animator>();
             anime.Play("wait1");
         }
         else if (nowMapNo == 400 && event_data.event_no == 6)
         {
-            GameObject gobj = Instantiate(mapActionOwner) as GameObject;
+            GameObject gobj = Instantiate(mapActionOwner);
             SpriteRenderer srend = gobj.GetComponent<SpriteRenderer>();
             srend.sortingOrder = mss.sortingOrder;
             srend.sortingLayerName = "mapmain";
@@ -1963,7 +1963,7 @@ public class GameCommon : MonoBehaviour
                         MapPartsData mpd = lst[x];
                         if (mpd.yukaImgNo != 0)
                         {
-                            GameObject gobj = Instantiate(mapYukaSpritePrefab) as GameObject;
+                            GameObject gobj = Instantiate(mapYukaSpritePrefab);
                             SpriteRenderer mss = gobj.GetComponent<SpriteRenderer>();
                             mss.sortingOrder = y * 2;
                             Sprite targetSprite = mapSprites[mpd.yukaImgNo];
@@ -2020,7 +2020,7 @@ public class GameCommon : MonoBehaviour
                         MapPartsData mpd = lst[x];
                         if (mpd.objImgNo != 0)
                         {
-                            GameObject gobj = Instantiate(mapObjSpritePrefab) as GameObject;
+                            GameObject gobj = Instantiate(mapObjSpritePrefab);
                             SpriteRenderer mss = gobj.GetComponent<SpriteRenderer>();
                             mss.sortingOrder = y * 2;
                             if (mpd.objLayerNo == 0)
@@ -2089,7 +2089,7 @@ public class GameCommon : MonoBehaviour
                         MapPartsData mpd = lst[x];
                         if (mpd.eventImgNo != 0 || mpd.event_No != 0)
                         {
-                            GameObject gobj = Instantiate(mapEventSpritePrefab) as GameObject;
+                            GameObject gobj = Instantiate(mapEventSpritePrefab);
                             SpriteRenderer mss = gobj.GetComponent<SpriteRenderer>();
                             mss.sortingOrder = y * 2;
 
@@ -2180,7 +2180,7 @@ public class GameCommon : MonoBehaviour
 
     public static Color rgb(int red, int green, int blue)
     {
-        return new Color((float)red / 255f, (float)green / 255f, (float)blue / 255f);
+        return new Color(red / 255f, green / 255f, blue / 255f);
     }
     private void createMapCommon()
     {
@@ -2206,7 +2206,7 @@ public class GameCommon : MonoBehaviour
                     Sprite backSprite = Resources.Load<Sprite>(backImg);
                     SpriteRenderer backSR = backImgView.GetComponent<SpriteRenderer>();
                     backSR.sprite = backSprite;
-                    Vector2 posi = new Vector2((float)mpd.mapPoint_x * 64 + ((float)backSR.bounds.size.x / 2 - 32), -((float)mpd.mapPoint_y * 64 + ((float)backSR.bounds.size.y / 2 - 32)));
+                    Vector2 posi = new Vector2(mpd.mapPoint_x * 64 + (backSR.bounds.size.x / 2 - 32), -(mpd.mapPoint_y * 64 + (backSR.bounds.size.y / 2 - 32)));
                     backSR.transform.position = posi;
                     if (backNo == 4 || backNo == 5)
                     {
