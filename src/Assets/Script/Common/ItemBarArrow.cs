@@ -13,12 +13,12 @@ public class ItemBarArrow : MonoBehaviour
     /// <summary>
 	/// 親オブジェクト
 	/// </summary>
-    private GameObject myOnwer;
+    private GameObject myOwner;
     // Start is called before the first frame update
     void Start()
     {
-        myOnwer = gameObject.transform.parent.gameObject;
-        ItemNewBar itemNewBar = myOnwer.GetComponent<ItemNewBar>();
+        myOwner = gameObject.transform.parent.gameObject;
+        ItemNewBar itemNewBar = myOwner.GetComponent<ItemNewBar>();
         if (gameObject == itemNewBar.l_arrow)
         {
             arrowNo = 1;
@@ -39,7 +39,7 @@ public class ItemBarArrow : MonoBehaviour
     /// </summary>
     void OnMouseDown()
     {
-        ItemNewBar itemNewBar = myOnwer.GetComponent<ItemNewBar>();
+        ItemNewBar itemNewBar = myOwner.GetComponent<ItemNewBar>();
         itemNewBar.onArrowBtn(this);
     }
 }

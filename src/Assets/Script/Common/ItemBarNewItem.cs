@@ -13,12 +13,12 @@ public class ItemBarNewItem : MonoBehaviour
     /// <summary>
 	/// 親オブジェクト
 	/// </summary>
-    private GameObject myOnwer;
+    private GameObject myOwner;
     // Start is called before the first frame update
     void Start()
     {
-        myOnwer = gameObject.transform.parent.gameObject;
-        ItemNewBar itemNewBar = myOnwer.GetComponent<ItemNewBar>();
+        myOwner = gameObject.transform.parent.gameObject;
+        ItemNewBar itemNewBar = myOwner.GetComponent<ItemNewBar>();
         if (gameObject == itemNewBar.item1)
         {
             itemBtnNo = 1;
@@ -52,7 +52,7 @@ public class ItemBarNewItem : MonoBehaviour
     /// </summary>
     void OnMouseDown()
     {
-        ItemNewBar itemNewBar = myOnwer.GetComponent<ItemNewBar>();
+        ItemNewBar itemNewBar = myOwner.GetComponent<ItemNewBar>();
         itemNewBar.onItemBtn(this);
     }
 }
